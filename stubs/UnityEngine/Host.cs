@@ -133,7 +133,7 @@ namespace UnityEngine
 		{
 			if (g.destroyed) return;
 			foreach (Transform child in g.transform.children.ToList()) Kill(child.gameObject);
-			foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>()) Call(b, "OnDestroy");
+			foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().Where(b => b.started)) Call(b, "OnDestroy");
 			foreach (Component c in g.components) c.destroyed = true;
 			g.destroyed = true;
 			objects.Remove(g);

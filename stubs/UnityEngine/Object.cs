@@ -88,6 +88,7 @@ namespace UnityEngine
 		public bool activeInHierarchy { get { return active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy); } }
 		public void SetActive(bool value) { active = value; }
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
+		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
 		public T AddComponent<T>() where T : Component, new()
 		{
@@ -162,6 +163,8 @@ namespace UnityEngine
 			position = world;
 		}
 
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int index) { return children[index]; }
 		public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
 		public void Translate(Vector3 translation) { position += translation; }
 	}
