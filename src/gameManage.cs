@@ -68,6 +68,13 @@ public class gameManage : MonoBehaviour{
 
     }
 
+    void OnDestroy(){
+        // The video object outlives the scene, so its handlers are removed with this object.
+        rewardVideo.OnAdRewarded-=HandleRewardVideoRewarded;
+        rewardVideo.OnAdFailedToLoad-=HandleOnAdFailedToLoad;
+        rewardVideo.OnAdClosed-=HandleRewardVideoClosed;
+    }
+
     void levelMissionCount(){
         // Holds levels 0 to 100. Level 100 is the last, so its win screen hides Next.
         levelMission=new string[101];

@@ -121,6 +121,16 @@ public class mainManage : MonoBehaviour
 		levelHeight = Mathf.Ceil (levelCount / 4f) * 70;
 	}
 
+	/// <summary>
+	/// The video object outlives the scene, so its handlers are removed with this object.
+	/// </summary>
+	void OnDestroy ()
+	{
+		rewardVideo.OnAdRewarded -= HandleRewardVideoRewarded;
+		rewardVideo.OnAdFailedToLoad -= HandleOnAdFailedToLoad;
+		rewardVideo.OnAdClosed -= HandleRewardVideoClosed;
+	}
+
 	public void levelSliderMove()
 	{
 		levelObj.transform.localPosition = new Vector2 (levelObj.transform.localPosition.x, levelSlider.value * levelHeight);
