@@ -243,6 +243,8 @@ public class gameManage : MonoBehaviour{
         ShowRewardAD();
         // Puts the ice back at the last glass it landed in, so glassObj must be set.
         iceTran.position=iceTran.gameObject.GetComponent<ice>().glassObj.transform.Find("icePoint").position;
+        // The fall is measured from the glass again, else the run is lost again at once.
+        posY=iceTran.position.y;
         iceTran.gameObject.GetComponent<Rigidbody>().isKinematic=true;
         iceTran.gameObject.GetComponent<Rigidbody>().isKinematic=false;
         reliveUI.SetActive(false);
@@ -297,8 +299,8 @@ public class gameManage : MonoBehaviour{
                 }
 	            iceTran.gameObject.GetComponent<Rigidbody>().isKinematic=true;
 	        }
-	        // posY only rises, so the score never drops. posY 9.0 gives score 4.
-	        score=Mathf.Floor(posY/2.2f);
+	        // The score never drops, even when a revive lowers posY. posY 9.0 gives score 4.
+	        score=Mathf.Max(score,Mathf.Floor(posY/2.2f));
 	        scoreText.text=string.Empty+score; 
 	        // Each new score value counts one jump. A rise of two steps in one tick counts once.
 	        if(scoreTemp!=score){
