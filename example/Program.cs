@@ -66,10 +66,10 @@ public static class Program
 			default:
 				return false;
 		}
-		string scene = SceneManager.GetActiveScene().name;
+		GameObject manager = GameObject.FindGameObjectWithTag("gameManage");
 		Host.Frame();
 		// A new scene shows once its scripts have started.
-		if (SceneManager.GetActiveScene().name != scene) Host.Frame();
+		if (!manager) Host.Frame();
 		return true;
 	}
 
