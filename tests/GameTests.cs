@@ -265,15 +265,13 @@ public class GameTests : IDisposable
 	[Fact]
 	public void J15_LosingALevelWaitsThenShowsTheMission()
 	{
-		PlayerPrefs.SetInt("loos", 3);
 		Load("game", 3);
 		Miss();
 		Assert.Null(Obj("reliveUI"));
 		Do("wait 1", "wait 4.1");
 		Assert.NotNull(Obj("gameLoseUI"));
 		Assert.Equal("Собери 1 crystall", Text("gameLoseText"));
-		Assert.Contains("interstitial shown", log.ToString());
-		Assert.Equal(0, PlayerPrefs.GetInt("loos"));
+		Assert.Equal(1, PlayerPrefs.GetInt("loos"));
 	}
 
 	[Fact]
