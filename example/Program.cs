@@ -1,6 +1,7 @@
 // The start: runs scene "main", takes one command a line from standard input, runs frames and prints
 // the screen as text after each command.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -27,7 +28,8 @@ public static class Program
 		}
 	}
 
-	static T Find<T>() { return Host.Objects.Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null); }
+	/// <summary>The scripts of type T on the scene's shown objects.</summary>
+	public static List<T> All<T>() { return Host.Objects.Select(g => g.GetComponent<T>()).Where(c => c != null).ToList(); }
 
 	/// <summary>Runs one command; false when it is not known.</summary>
 	public static bool Run(string line)
@@ -52,13 +54,13 @@ public static class Program
 				Host.Call(target, arg, value);
 				break;
 			case "level":
-				btncontrol button = Host.Objects.Select(g => g.GetComponent<btncontrol>()).FirstOrDefault(c => c != null && c.levelNum.ToString() == arg);
+				btncontrol button = All<btncontrol>().FirstOrDefault(c => c.levelNum.ToString() == arg);
 				if (button == null) return false;
 				button.btnClick();
 				break;
 			case "slide":
-				Find<mainManage>().levelSlider.value = float.Parse(arg, CultureInfo.InvariantCulture);
-				Find<mainManage>().levelSliderMove();
+				All<mainManage>()[0].levelSlider.value = float.Parse(arg, CultureInfo.InvariantCulture);
+				All<mainManage>()[0].levelSliderMove();
 				break;
 			case "wait":
 				Host.Run(float.Parse(arg, CultureInfo.InvariantCulture));
@@ -77,7 +79,7 @@ public static class Program
 	public static string Screen()
 	{
 		var s = new StringBuilder("scene " + SceneManager.GetActiveScene().name + "\n");
-		var levels = Host.Objects.Select(g => g.GetComponent<btncontrol>()).Where(b => b != null).ToList();
+		List<btncontrol> levels = All<btncontrol>();
 		if (levels.Count > 0)
 			s.Append("levels open: " + string.Join(" ", levels.Where(b => b.unLockDO).Select(b => b.levelNum)) + " (" + levels.Count(b => !b.unLockDO) + " locked)\n");
 		foreach (GameObject g in Host.Objects)

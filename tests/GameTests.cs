@@ -36,9 +36,9 @@ public class GameTests : IDisposable
 	static void Do(params string[] commands) { foreach (string c in commands) Assert.True(Program.Run(c), c); }
 	static GameObject Obj(string name) { return Host.Objects.FirstOrDefault(g => g.name == name); }
 	static string Text(string name) { return Obj(name).GetComponent<Text>().text; }
-	static T Get<T>() { return Host.Objects.Select(g => g.GetComponent<T>()).First(c => c != null); }
+	static T Get<T>() { return Program.All<T>()[0]; }
 	static Transform Ice() { return Get<gameManage>().iceTran; }
-	static glass[] Glasses() { return Host.Objects.Select(g => g.GetComponent<glass>()).Where(g => g != null).OrderBy(g => g.transform.position.y).ToArray(); }
+	static glass[] Glasses() { return Program.All<glass>().OrderBy(g => g.transform.position.y).ToArray(); }
 	static string Skin(Transform ice) { return ice.Find("icePoint").GetChild(0).name; }
 
 	/// <summary>Holds the glass at 15 still, at x, before it starts to move; the ice lands at the ground.</summary>
@@ -124,7 +124,7 @@ public class GameTests : IDisposable
 		Do("press btnPlay true", "slide 0.5");
 		Assert.NotNull(Obj("levelSelectUI"));
 		Assert.Equal(875, Get<mainManage>().levelObj.localPosition.y);
-		var buttons = Host.Objects.Select(g => g.GetComponent<btncontrol>()).Where(b => b != null).ToList();
+		var buttons = Program.All<btncontrol>();
 		Assert.Equal(100, buttons.Count);
 		Assert.Equal(Enumerable.Range(1, 5), buttons.Where(b => b.unLockDO).Select(b => b.levelNum));
 		Do("level 6");
@@ -177,7 +177,7 @@ public class GameTests : IDisposable
 		Assert.Equal("skin2(Clone)", Skin(Ice()));
 		Assert.Equal("9", Text("coinText"));
 		Assert.Equal("Коснись красного бокала 3", Text("missionText"));
-		var platforms = Host.Objects.Select(g => g.GetComponent<platform>()).Where(p => p != null).ToList();
+		var platforms = Program.All<platform>();
 		Assert.Equal(new float[] { 15, 30, 45 }, platforms.Select(p => p.transform.position.y));
 		Assert.All(platforms, p => Assert.Equal("platform1", p.GetComponent<SpriteRenderer>().sprite.name));
 		Assert.Equal(new float[] { 0, 15, 30, 45 }, Glasses().Select(g => g.transform.position.y));
@@ -199,7 +199,7 @@ public class GameTests : IDisposable
 		Assert.Equal(15.4f, Ice().position.y, 1);
 		Assert.Equal(Glasses()[1].gameObject, Ice().GetComponent<ice>().glassObj);
 		Assert.Equal("8", Text("scoreText"));
-		Assert.Contains(60f, Host.Objects.Where(g => g.GetComponent<platform>() != null).Select(g => g.transform.position.y));
+		Assert.Contains(60f, Program.All<platform>().Select(p => p.transform.position.y));
 		Assert.Null(Obj("gameOverUI"));
 	}
 
@@ -222,7 +222,7 @@ public class GameTests : IDisposable
 		Do("press btnRestart");
 		Assert.Equal(2, PlayerPrefs.GetInt("level"));
 		Do("press btnMain", "press btnPlay true");
-		Assert.True(Host.Objects.Select(g => g.GetComponent<btncontrol>()).Single(b => b != null && b.levelNum == 3).unLockDO);
+		Assert.True(Program.All<btncontrol>().Single(b => b.levelNum == 3).unLockDO);
 	}
 
 	[Fact]
@@ -345,12 +345,12 @@ public class GameTests : IDisposable
 	{
 		Load("main");
 		Do("press btnPlay true");
-		Assert.Equal(new[] { 1, 2 }, Host.Objects.Select(g => g.GetComponent<btncontrol>()).Where(b => b != null && b.unLockDO).Select(b => b.levelNum));
+		Assert.Equal(new[] { 1, 2 }, Program.All<btncontrol>().Where(b => b.unLockDO).Select(b => b.levelNum));
 		PlayerPrefs.SetInt("levelComplete2", 1);
 		PlayerPrefs.SetInt("levelComplete7", 1);
 		Load("main");
 		Do("press btnPlay true");
-		Assert.Equal(9, Host.Objects.Select(g => g.GetComponent<btncontrol>()).Count(b => b != null && b.unLockDO));
+		Assert.Equal(9, Program.All<btncontrol>().Count(b => b.unLockDO));
 	}
 
 	[Fact]
@@ -382,7 +382,7 @@ public class GameTests : IDisposable
 		Load("game");
 		for (int y = 16; y < 700; y += 15) Lift(y);
 		Do("wait 2");
-		Assert.Equal(Enumerable.Range(1, 49).Select(n => n * 15f), Host.Objects.Where(g => g.GetComponent<platform>() != null).Select(g => g.transform.position.y).OrderBy(y => y));
+		Assert.Equal(Enumerable.Range(1, 49).Select(n => n * 15f), Program.All<platform>().Select(p => p.transform.position.y).OrderBy(y => y));
 		glass[] glasses = Glasses().Skip(1).ToArray();
 		Assert.Contains(glasses, g => g.speed == 0);
 		Assert.DoesNotContain(glasses.Zip(glasses.Skip(1)), p => p.First.speed == 0 && p.Second.speed == 0);
