@@ -59,8 +59,9 @@ public static class Program
 				button.btnClick();
 				break;
 			case "slide":
-				All<mainManage>()[0].levelSlider.value = float.Parse(arg, CultureInfo.InvariantCulture);
-				All<mainManage>()[0].levelSliderMove();
+				mainManage menu = All<mainManage>()[0];
+				menu.levelSlider.value = float.Parse(arg, CultureInfo.InvariantCulture);
+				menu.levelSliderMove();
 				break;
 			case "wait":
 				Host.Run(float.Parse(arg, CultureInfo.InvariantCulture));
