@@ -73,6 +73,8 @@ public class gameManage : MonoBehaviour{
         rewardVideo.OnAdRewarded-=HandleRewardVideoRewarded;
         rewardVideo.OnAdFailedToLoad-=HandleOnAdFailedToLoad;
         rewardVideo.OnAdClosed-=HandleRewardVideoClosed;
+        // The interstitial of this scene is released with it.
+        if(_ad!=null){_ad.Destroy();}
     }
 
     void levelMissionCount(){

@@ -278,7 +278,9 @@ public class GameTests : IDisposable
 	public void J16_ReviveReturnsTheIceToItsGlassAndPlayGoesOn()
 	{
 		PlayerPrefs.SetInt("coin", 100);
-		Load("game");
+		Load("main");
+		// The menu's and the first game's video handlers go with their scenes.
+		Do("press btnPlay false", "wait 0.1", "press btnRestart", "wait 0.1");
 		Miss();
 		Do("press btnRelive", "wait 2");
 		Assert.Contains("rewarded video shown", log.ToString());
@@ -287,7 +289,7 @@ public class GameTests : IDisposable
 		Assert.Equal("8", Text("scoreText"));
 		Do("tap");
 		Assert.True(Ice().GetComponent<Rigidbody>().velocity.y > 0);
-		// The menu's video handlers went with its scene: the revive gave no coins.
+		// The revive gave no free coins.
 		Do("press btnMain");
 		Assert.Equal("100", Text("coinText"));
 	}

@@ -57,5 +57,7 @@ namespace GoogleMobileAds.Api
 		public bool IsLoaded() { return loaded; }
 
 		public void Show() { Console.WriteLine("ad: interstitial shown"); }
+
+		public void Destroy() { loaded = false; }
 	}
 }
