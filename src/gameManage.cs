@@ -28,7 +28,7 @@ public class gameManage : MonoBehaviour{
     int level;
     public Text missionText;
     int missionCount;
-    string[] sArray;
+    string[] missionParts;
     bool gameOverDO;
     float scoreTemp;
     bool reliveTimeDO;
@@ -60,8 +60,8 @@ public class gameManage : MonoBehaviour{
         // Level 0 is the endless mode, with no mission.
         if(level!=0){
             // Missions are "type_count", such as "4_3". Entry 0 is never split.
-            sArray=levelMission[level].Split('_');
-            missionCount=int.Parse(sArray[1]);
+            missionParts=levelMission[level].Split('_');
+            missionCount=int.Parse(missionParts[1]);
             // A count of 0 only draws the mission text.
             missionCheck(0,0);
         }
@@ -196,13 +196,13 @@ public class gameManage : MonoBehaviour{
     }
 
     /// <summary>
-    /// levelStye codes are 1 for a score step, 2 for a coin, 3 for ice in a glass, and 4 to 8 for
+    /// levelStyle codes are 1 for a score step, 2 for a coin, 3 for ice in a glass, and 4 to 8 for
     /// touching a glass (4 plus glassNum).
     /// </summary>
-    public void missionCheck(int count,int levelStye){
+    public void missionCheck(int count,int levelStyle){
         // Once the run has ended, nothing counts, so a win is saved only once.
         if(level==0 || gameOverDO){return;}
-        if(levelStye==int.Parse(sArray[0])){
+        if(levelStyle==int.Parse(missionParts[0])){
             missionCount-=count;
         }
         if(missionCount<=0){
@@ -212,14 +212,14 @@ public class gameManage : MonoBehaviour{
             PlayerPrefs.SetInt("levelComplete"+level,1);
             StartCoroutine(waitGameWinUI());
         }else{
-            if(sArray[0]=="1"){missionText.text=missionCount+" jumps";}
-            if(sArray[0]=="2"){missionText.text="Собери "+missionCount+" crystall";}
-            if(sArray[0]=="3"){missionText.text="Коснись льда в бокале "+missionCount;}
-            if(sArray[0]=="4"){missionText.text="Коснись красного бокала "+missionCount;}
-            if(sArray[0]=="5"){missionText.text="Коснись синего бокала "+missionCount;}
-            if(sArray[0]=="6"){missionText.text="Коснись жёлтого бокала "+missionCount;}
-            if(sArray[0]=="7"){missionText.text="Коснись фиолетового бокала "+missionCount;}
-            if(sArray[0]=="8"){missionText.text="Коснись зелёного бокала "+missionCount;}
+            if(missionParts[0]=="1"){missionText.text=missionCount+" jumps";}
+            if(missionParts[0]=="2"){missionText.text="Собери "+missionCount+" crystall";}
+            if(missionParts[0]=="3"){missionText.text="Коснись льда в бокале "+missionCount;}
+            if(missionParts[0]=="4"){missionText.text="Коснись красного бокала "+missionCount;}
+            if(missionParts[0]=="5"){missionText.text="Коснись синего бокала "+missionCount;}
+            if(missionParts[0]=="6"){missionText.text="Коснись жёлтого бокала "+missionCount;}
+            if(missionParts[0]=="7"){missionText.text="Коснись фиолетового бокала "+missionCount;}
+            if(missionParts[0]=="8"){missionText.text="Коснись зелёного бокала "+missionCount;}
         }
     }
 
