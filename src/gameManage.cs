@@ -35,7 +35,7 @@ public class gameManage : MonoBehaviour{
 
     //Ads
     public GoogleMobileAds.Api.RewardBasedVideoAd rewardVideo;
-    private const string _pageId="YOUR_INTERSTITIAL_AD_UNIT_ID";
+    private const string _adUnitId="YOUR_INTERSTITIAL_AD_UNIT_ID";
     private GoogleMobileAds.Api.InterstitialAd _ad;
 
 
@@ -419,7 +419,7 @@ public class gameManage : MonoBehaviour{
 
     public void StartAds(){
         // Each call makes a new interstitial, shown as soon as it loads.
-        _ad=new GoogleMobileAds.Api.InterstitialAd(_pageId);
+        _ad=new GoogleMobileAds.Api.InterstitialAd(_adUnitId);
         GoogleMobileAds.Api.AdRequest adRequest=new GoogleMobileAds.Api.AdRequest.Builder().Build();
         _ad.OnAdLoaded+=new EventHandler <EventArgs>(HandleOnAdLoaded);
         _ad.LoadAd(adRequest);
