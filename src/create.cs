@@ -23,8 +23,8 @@ public class create : MonoBehaviour{
 		gm=GameObject.FindGameObjectWithTag("gameManage").GetComponent<gameManage>();
 		// Platforms start at one platformHeight, so the ground level is left empty. With
 		// createDistInStart 60 and height 15 this makes 3 platforms, at 15, 30 and 45.
-		float createPlaC=Mathf.Floor(createDistInStart/platformHeight);
-		for(int i=1;i<createPlaC;i++){
+		float platformRows=Mathf.Floor(createDistInStart/platformHeight);
+		for(int i=1;i<platformRows;i++){
 			GameObject go=Instantiate(platformObj,new Vector3(0,i*platformHeight,0),Quaternion.identity);
 			go.transform.SetParent(transform);
 			go.GetComponent<platform>().level=level;
@@ -39,8 +39,8 @@ public class create : MonoBehaviour{
 		if(ice.position.y>icePosY){
 			// Spawns a platform a fixed number of platforms ahead of the ice, snapped to the grid.
 			// With 60 and 15 the lead is 45, so ice at 16 spawns one at 60.
-			float yy=Mathf.Floor((ice.position.y+(Mathf.Floor((createDistInStart-platformHeight)/platformHeight)*platformHeight))/platformHeight)*platformHeight;
-			GameObject go=Instantiate(platformObj,new Vector3(0,yy,0),Quaternion.identity);
+			float platformY=Mathf.Floor((ice.position.y+(Mathf.Floor((createDistInStart-platformHeight)/platformHeight)*platformHeight))/platformHeight)*platformHeight;
+			GameObject go=Instantiate(platformObj,new Vector3(0,platformY,0),Quaternion.identity);
 			go.transform.SetParent(transform);
 			go.GetComponent<platform>().level=level;
 			createGlass(go);
@@ -56,9 +56,9 @@ public class create : MonoBehaviour{
 	void createGlass(GameObject platform){
 		Vector3 pos=new Vector3(platform.transform.position.x+Random.Range(-edgeX,edgeX),platform.transform.position.y,platform.transform.position.z);
 		// Score 0 allows 2 glass types, and each 3 points adds one, up to glass.Length.
-		int GlCount=Mathf.FloorToInt(gm.score/3)+2;
-		if(GlCount>glass.Length){GlCount=glass.Length;}
-		GameObject go=Instantiate(glass[Random.Range(0,GlCount)],pos,Quaternion.identity);
+		int glassTypeCount=Mathf.FloorToInt(gm.score/3)+2;
+		if(glassTypeCount>glass.Length){glassTypeCount=glass.Length;}
+		GameObject go=Instantiate(glass[Random.Range(0,glassTypeCount)],pos,Quaternion.identity);
 		go.transform.SetParent(transform);
 		glass gl=go.GetComponent<glass>();
 		gl.speed=speedGlass;

@@ -44,8 +44,8 @@ public class ice : MonoBehaviour{
         checkDO=true;
 
         // Snaps to the same 2.2 step the score uses. y 5.0 gives 4.4.
-        float yy=2.2f*Mathf.Floor(transform.position.y/2.2f);
-        Vector3 pos=new Vector3(0.82f,yy,0.0f);
+        float crashY=2.2f*Mathf.Floor(transform.position.y/2.2f);
+        Vector3 pos=new Vector3(0.82f,crashY,0.0f);
         Instantiate(Resources.Load("handCrash") as GameObject,pos,Quaternion.identity);
 
         if(glassObj){
