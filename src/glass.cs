@@ -13,7 +13,7 @@ public class glass : MonoBehaviour{
 	void Start(){
 		StartCoroutine(waitBegin());
 		if(Random.Range(0,100)<GLiceInGlass){
-			Instantiate(Resources.Load("iceInGlass") as GameObject,transform.Find("icePoint").position,Quaternion.identity);
+			Instantiate(Resources.Load("iceInGlass"),transform.Find("icePoint").position,Quaternion.identity);
 		}
 		edgeX=GameObject.FindGameObjectWithTag("scenes").GetComponent<create>().edgeX;
 	}

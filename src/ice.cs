@@ -46,7 +46,7 @@ public class ice : MonoBehaviour{
         // Snaps to the same 2.2 step the score uses. y 5.0 gives 4.4.
         float crashY=2.2f*Mathf.Floor(transform.position.y/2.2f);
         Vector3 pos=new Vector3(0.82f,crashY,0.0f);
-        Instantiate(Resources.Load("handCrash") as GameObject,pos,Quaternion.identity);
+        Instantiate(Resources.Load("handCrash"),pos,Quaternion.identity);
 
         if(glassObj){
             glassObj.transform.Find("glass_ani").gameObject.GetComponent<Animator>().SetTrigger("jump");
@@ -91,7 +91,7 @@ public class ice : MonoBehaviour{
         if(!activeDO){return;}
         if(other.tag=="coin"){
             gm.coinAdd();
-            Instantiate((Resources.Load("FX/FX_coin") as GameObject),other.transform.position,Quaternion.identity);
+            Instantiate(Resources.Load("FX/FX_coin"),other.transform.position,Quaternion.identity);
             Destroy(other.gameObject);
         }
     }
